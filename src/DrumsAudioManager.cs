@@ -1,7 +1,7 @@
 using Torvotor.Audio;
 using UnityEngine;
 
-public class DrumsManager : MonoBehaviour
+public class DrumsAudioManager : MonoBehaviour
 {
     private AudioManager audioManager;
     public void Awake()
@@ -30,6 +30,17 @@ public class DrumsManager : MonoBehaviour
         audioManager.CreateAudioSource(AudioSourceNames.SnareDrum, AudioMixerGroupsNames.Snare);
         audioManager.CreateAudioSource(AudioSourceNames.Tom1, AudioMixerGroupsNames.Tom1);
         audioManager.CreateAudioSource(AudioSourceNames.Tom2, AudioMixerGroupsNames.Tom2);
+
+        SetMasterVolume(Settings.Instance.GetFloatValue(Settings.SettingsValuesNames.MasterVolume));
+    }
+
+    public void SetMasterVolume(float volume)
+    {
+        Settings.Instance.SetValue(Settings.SettingsValuesNames.MasterVolume, volume);
+        foreach (AudioSource source in audioManager.GetComponentsInChildren<AudioSource>())
+        {
+            source.volume = volume;
+        }
     }
 
     //play sound

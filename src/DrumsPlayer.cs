@@ -165,7 +165,6 @@ public class DrumsPlayer : MonoBehaviour
                 {
                     drum.PressButton();
                 }                
-                drum.PressButton();                
             }
 
             counter = i;

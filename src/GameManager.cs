@@ -4,7 +4,6 @@ using Torvotor.Percussion;
 using Torvotor.Percussion.Utils;
 using Torvotor.Utils;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public class GameManager : MonoBehaviour
 {

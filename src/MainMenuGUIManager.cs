@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Torvotor;
 using Torvotor.Audio;
 using Torvotor.TorvotorGUI;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Torvotor.TorvotorGUI;
 using Torvotor.Percussion.GUI;
 using TouchScript.Gestures;
@@ -122,6 +123,21 @@ public class SettingsPanelGUIManager : MonoBehaviour
     private void ToggleDrumNames()
     {
         drums.ToggleDrumsNames();
+    }
+
+    /// <summary>
+    /// Steps the metronome tempo by one in the arrow's direction, again every tenth of a second while held.
+    /// </summary>
+    IEnumerator SliderChange(SettingsTempoArrows arrows)
+    {
+        while (true)
+        {
+            int tempo = GameManager.Instance.Settings.GetIntValue(Settings.SettingsValuesNames.MetronomeTempo);
+            tempo += arrows.direction == Directions.up ? 1 : -1;
+            GameManager.Instance.Settings.SetValue(Settings.SettingsValuesNames.MetronomeTempo, tempo);
+            Log.LogD("MetronomeTempo: " + tempo);
+            yield return new WaitForSeconds(0.1f);
+        }
     }
 
     #endregion

@@ -7,6 +7,7 @@ using Torvotor.Percussion.Utils;
 using Torvotor.Percussion.Popups;
 using Torvotor.Audio;
 using UnityEngine.UI;
+using GUIModel = Torvotor.TorvotorGUI.GUIModel;
 
 //This class controles Play, Recording and ToggleSongsList buttons at the top of the screen  
 public class TopPanelGUIManager : MonoBehaviour

@@ -3,6 +3,7 @@ using System;
 using Torvotor.TorvotorGUI;
 using Torvotor.Percussion.GUI;
 using UnityEngine.UI;
+using GUIModel = Torvotor.TorvotorGUI.GUIModel;
 
 //class which control volume controller elements on the screen
 public class VolumeContainerGUIManager : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Torvotor.TorvotorGUI;
-using Torvotor.Visualisation;
 using Torvotor.Audio;
 using UnityEngine.UI;
 
