@@ -20,9 +20,10 @@ static class Program
         string line;
         while (!Application.isQuitting && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
+            string[] command = line.Trim().Split(' ', 2);
             try
             {
-                Run(line.Trim().Split(' ', 3));
+                Run(command[0], command.Length > 1 ? command[1] : string.Empty);
             }
             catch (Exception e)
             {
@@ -32,34 +33,39 @@ static class Program
         }
     }
 
-    static void Run(string[] command)
+    static void Run(string verb, string argument)
     {
-        if (command[0] == "wait" && command.Length > 1)
+        if (verb == "wait")
         {
-            for (float waited = 0f; waited < float.Parse(command[1]) - Host.FrameTime / 2; waited += Host.FrameTime)
+            // The frame after each command is the last of the wait.
+            for (int frame = (int)Math.Round(float.Parse(argument) / Host.FrameTime); frame > 1; frame--)
             {
                 Host.Frame();
             }
             return;
         }
-        if (command[0] == "key" && command.Length > 1 && command[1] == "escape")
+        if (verb == "key" && argument == "escape")
         {
             Host.PressKey(KeyCode.Escape);
             return;
         }
-        if (command[0] == "" || command.Length < 2 || !"tap hold release slide type show".Contains(command[0]))
-        {
-            Console.WriteLine(Usage);
-            return;
-        }
 
-        GameObject target = GameObject.Find(command[1]);
+        // The value of slide is its last word; the path of type is its first.
+        string path = argument;
+        string value = string.Empty;
+        int split = verb == "slide" ? argument.LastIndexOf(' ') : verb == "type" ? argument.IndexOf(' ') : -1;
+        if (split >= 0)
+        {
+            path = argument.Substring(0, split);
+            value = argument.Substring(split + 1);
+        }
+        GameObject target = GameObject.Find(path);
         if (target == null)
         {
-            Console.WriteLine("nothing shown at " + command[1]);
+            Console.WriteLine(argument == string.Empty ? Usage : "nothing shown at " + path);
             return;
         }
-        switch (command[0])
+        switch (verb)
         {
             case "tap":
                 target.GetComponent<PressGesture>()?.Press();
@@ -73,14 +79,17 @@ static class Program
                 target.GetComponent<ReleaseGesture>()?.Release();
                 break;
             case "slide":
-                target.GetComponent<Slider>().value = float.Parse(command[2]);
+                target.GetComponent<Slider>().value = float.Parse(value);
                 break;
             case "type":
-                target.GetComponent<InputField>().text = command.Length > 2 ? command[2] : string.Empty;
+                target.GetComponent<InputField>().text = value;
                 break;
             case "show":
-                Console.WriteLine(command[1] + " at " + target.transform.position);
+                Console.WriteLine(path + " at " + target.transform.position);
                 Show(target.transform, string.Empty);
+                break;
+            default:
+                Console.WriteLine(Usage);
                 break;
         }
     }

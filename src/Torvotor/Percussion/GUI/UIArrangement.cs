@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Torvotor.Percussion.GUI
 {
     /// <summary>
-    /// A row of the background arrangements list: its button and the arrangement's name.
+    /// A row of the background arrangements list, named after its arrangement: its button and a label.
     /// </summary>
     public class UIArrangement : MonoBehaviour
     {
@@ -14,6 +14,7 @@ namespace Torvotor.Percussion.GUI
 
         private void Start()
         {
+            name = arrangmentName.ToString();
             transform.Find("Name").GetComponent<Text>().text = arrangmentName.ToString();
         }
     }
