@@ -98,9 +98,9 @@ static class Scene
         }
         SettingsPanelGUIManager settingsPanel = settings.parent.GetComponent<SettingsPanelGUIManager>();
         Transform tempo = Node("Tempo", settings).transform;
-        foreach (SettingsPanelGUIManager.Directions direction in Enum.GetValues<SettingsPanelGUIManager.Directions>())
+        foreach ((string name, SettingsPanelGUIManager.Directions direction) in new[] { ("UITempoUpArrow", SettingsPanelGUIManager.Directions.up), ("UITempoDownArrow", SettingsPanelGUIManager.Directions.down) })
         {
-            GameObject arrow = Node("UITempo" + direction + "Arrow", tempo, typeof(SettingsTempoArrows), typeof(LongPressGesture), typeof(ReleaseGesture));
+            GameObject arrow = Node(name, tempo, typeof(SettingsTempoArrows), typeof(LongPressGesture), typeof(ReleaseGesture));
             arrow.GetComponent<SettingsTempoArrows>().direction = direction;
             arrow.GetComponent<LongPressGesture>().LongPressed += settingsPanel.SliderLongPressed;
             arrow.GetComponent<ReleaseGesture>().Released += settingsPanel.SliderReleased;

@@ -31,12 +31,17 @@ public class DrumsAudioManager : MonoBehaviour
         audioManager.CreateAudioSource(AudioSourceNames.Tom1, AudioMixerGroupsNames.Tom1);
         audioManager.CreateAudioSource(AudioSourceNames.Tom2, AudioMixerGroupsNames.Tom2);
 
-        SetMasterVolume(Settings.Instance.GetFloatValue(Settings.SettingsValuesNames.MasterVolume));
+        SetSourcesVolume(Settings.Instance.GetFloatValue(Settings.SettingsValuesNames.MasterVolume));
     }
 
     public void SetMasterVolume(float volume)
     {
         Settings.Instance.SetValue(Settings.SettingsValuesNames.MasterVolume, volume);
+        SetSourcesVolume(volume);
+    }
+
+    private void SetSourcesVolume(float volume)
+    {
         foreach (AudioSource source in audioManager.GetComponentsInChildren<AudioSource>())
         {
             source.volume = volume;

@@ -87,8 +87,10 @@ public class Settings
         SetValue(SettingsValuesNames.Vibrations, false);
         SetValue(SettingsValuesNames.RimShot, true);
         SetValue(SettingsValuesNames.Metronome, false);
-        SetValue(SettingsValuesNames.MasterVolume, 1f);
+        // BackgroundVolume comes first: every float default fires OnBackgroundVolumeChanged, whose listener
+        // reads it, and an unset value would reset the settings again.
         SetValue(SettingsValuesNames.BackgroundVolume, 1f);
+        SetValue(SettingsValuesNames.MasterVolume, 1f);
         SetValue(SettingsValuesNames.SoundSet, 1);
         SetValue(SettingsValuesNames.DisableAds, false);
         SetValue(SettingsValuesNames.ToggleHiHat, true);

@@ -66,7 +66,7 @@ public class JobTests
         string output = Run(data, "tap " + Menu, "tap " + MainMenu + "/UISettingsButton", "tap " + SettingsPanel + "/UIRimShotButton",
             "tap " + SettingsPanel + "/UIDrumNamesButton", "tap " + SettingsPanel + "/UISongNamesButton", "tap " + SettingsPanel + "/UILightsButton",
             "tap " + SettingsPanel + "/SoundsSets/PacksContainer/UISoundPack3Button", "tap " + Kick, "wait 0.6", "tap " + Kick,
-            "hold " + SettingsPanel + "/Tempo/UITempoupArrow", "wait 0.25", "release " + SettingsPanel + "/Tempo/UITempoupArrow", "wait 0.3", "show Drums/DrumSnare");
+            "hold " + SettingsPanel + "/Tempo/UITempoUpArrow", "wait 0.25", "release " + SettingsPanel + "/Tempo/UITempoUpArrow", "wait 0.3", "show Drums/DrumSnare");
         Assert.Equal(new[] { "Kick1", "Kick3" }, Sounds(output).Select(sound => sound.Clip));
         Assert.Contains("MetronomeTempo: 63", output);
         Assert.DoesNotContain("MetronomeTempo: 64", output);
