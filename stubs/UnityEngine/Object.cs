@@ -45,11 +45,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         /// <summary>
         /// Clones the whole hierarchy of the original; fields that point into it point at the clones.
         /// </summary>
