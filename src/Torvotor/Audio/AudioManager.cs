@@ -35,7 +35,7 @@ namespace Torvotor.Audio
         }
 
         /// <summary>
-        /// The mixer group is kept as the source's place in the mixer; there is no mixer to route it to.
+        /// Unity's mixer asset is not in the repository, so the source is not routed to its mixer group.
         /// </summary>
         public void CreateAudioSource(AudioSourceNames sourceName, AudioMixerGroupsNames mixerGroup)
         {
