@@ -108,11 +108,12 @@ namespace UnityEngine
                     Step(coroutine);
                 }
             }
-            foreach (Object obj in destroyQueue.ToArray())
+            Object[] destroyed = destroyQueue.ToArray();
+            destroyQueue.Clear();
+            foreach (Object obj in destroyed)
             {
                 DestroyNow(obj);
             }
-            destroyQueue.Clear();
             coroutines.RemoveAll(coroutine => coroutine.stopped);
         }
 
