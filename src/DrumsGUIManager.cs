@@ -110,7 +110,6 @@ public class DrumsGUIManager : MonoBehaviour
 
         soundSet = GameManager.Instance.Settings.GetIntValue(Settings.SettingsValuesNames.SoundSet);
         InitButtons(soundSet);
-        Settings.OnSoundSetChange += Settings_OnSoundSetChange;              
 
         drumRimShot.gameObject.SetActive(Settings.Instance.GetBoolValue(Settings.SettingsValuesNames.RimShot));
         if (GleyPlugins.Torvotor.AdsManager.AllowToShowBanner)
@@ -129,6 +128,7 @@ public class DrumsGUIManager : MonoBehaviour
 
     private void OnEnable()
     {
+        Settings.OnSoundSetChange += Settings_OnSoundSetChange;
         UIBaseButton.ButtonClicked += UIButtonTouchHandler; //added for other buttons (is not part of UIDrumButton class)
     }
 

@@ -84,6 +84,7 @@ public class DrumsPlayer : MonoBehaviour
         if (IsPlaying)
         {
             Stop();
+            return;
         }
         else
         {

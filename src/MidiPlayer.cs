@@ -72,7 +72,7 @@ public class MidiPlayer : MonoBehaviour
         drumsGui = FindObjectOfType<DrumsGUIManager>();
     }
 
-    private void Start()
+    private void OnEnable()
     {
         Settings.OnBackgroundVolumeChanged += new Settings.SettingsChange(Settings_OnBackgroundVolumeChanged);
         Settings.OnGameModeChange += Settings_OnGameModeChange;
@@ -121,6 +121,7 @@ public class MidiPlayer : MonoBehaviour
         midiSequencer.LoadMidi(midiFile, false);
         drumList = new List<Drum>();
         time = 0;
+        lastDrum = new Drum(SoundNames.Null, 0);
 
         for (int i = 0; i < midiFile.Tracks.Length; i++)
         {
@@ -137,7 +138,8 @@ public class MidiPlayer : MonoBehaviour
                 else if (midiFile.Tracks[i].MidiEvents[j].midiChannelEvent == MidiHelper.MidiChannelEvent.Note_Off)
                 {
                     // Only the last Note_Off is kept; it is appended as a silent Null entry so
-                    // playback runs until the song ends before looping.
+                    // playback runs until the song ends before looping. A file without one loops
+                    // after its last note.
                     lastDrum = new Drum(SoundNames.Null, SynthHelper.getTimeFromSample(AudioSettings.outputSampleRate, (int)midiFile.Tracks[i].MidiEvents[j].deltaTime));
                 }
             }

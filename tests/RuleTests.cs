@@ -71,5 +71,12 @@ public class RuleTests
         Assert.DoesNotContain(drums.SkipLast(1), drum => drum.DrumNumber == SoundNames.Null);
         Assert.Equal(SoundNames.Null, drums.Last().DrumNumber);
         Assert.Equal(8.5f, drums.Last().TimeStamp, 3);
+
+        // A kick, then a snare half a second later, and no Note_Off: the song ends at its last note.
+        File.WriteAllBytes(Path.Combine(Application.streamingAssetsPath, "Audio", "NoNoteOff.mid"), new byte[] { 0x4D, 0x54, 0x68, 0x64, 0, 0, 0, 6, 0, 0, 0, 1, 0, 96,
+            0x4D, 0x54, 0x72, 0x6B, 0, 0, 0, 12, 0, 0x99, 36, 100, 96, 0x99, 38, 100, 0, 0xFF, 0x2F, 0 });
+        player.Init("Audio/NoNoteOff.mid");
+        Assert.Equal(new[] { SoundNames.Kick1, SoundNames.SnareDrum1, SoundNames.Null }, player.GetDrumList().Select(drum => drum.DrumNumber));
+        Assert.True(player.GetDrumList().Last().TimeStamp <= 0.5f);
     }
 }
