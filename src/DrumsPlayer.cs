@@ -110,7 +110,7 @@ public class DrumsPlayer : MonoBehaviour
         isPlaying = false;
         StopCoroutine("PlayFromFileCou");
         StopCoroutine("SongTime");
-        songTimeText.text = "00:00";
+        SongTimeText.text = "00:00";
     }
     #endregion
 
@@ -129,9 +129,10 @@ public class DrumsPlayer : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/DrumSongs/" + songName + ".data"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/DrumSongs/" + songName + ".data", FileMode.Open);
-            loadList = (List<Drum>)bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(Application.persistentDataPath + "/DrumSongs/" + songName + ".data", FileMode.Open))
+            {
+                loadList = (List<Drum>)bf.Deserialize(file);
+            }
         }
         return loadList;
     }
@@ -183,7 +184,7 @@ public class DrumsPlayer : MonoBehaviour
         if (isPlaying)
         {
             int temp = (int)(Time.time - startSongTime + differenceTime);
-            SongTimeText.text = "0" + temp / 60 + ":" + (temp % 60).ToString("D" + 2);
+            SongTimeText.text = (temp / 60).ToString("D" + 2) + ":" + (temp % 60).ToString("D" + 2);
             StartCoroutine("SongTime");
         }
     }

@@ -165,9 +165,10 @@ public class MidiPlayer : MonoBehaviour
             }
 
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Create(Application.persistentDataPath + "/" + FOLDER_NAME + "/" + newSong.songName + ".data");
-            bf.Serialize(file, newSong.DrumList);
-            file.Close();
+            using (FileStream file = File.Create(Application.persistentDataPath + "/" + FOLDER_NAME + "/" + newSong.songName + ".data"))
+            {
+                bf.Serialize(file, newSong.DrumList);
+            }
             // The song is registered only after its file has been written; any failure returns
             // false and nothing is registered.
             GameManager.Instance.SongsManager.AddSong(newSong);

@@ -123,9 +123,9 @@ public class Settings
         catch (Exception e)
         {
             // A value that fails to parse wipes all settings back to defaults, not only this one,
-            // and 0 is returned for this call.
+            // and the default is returned for this call.
             ResetSettings();
-            return 0;
+            return float.Parse(values[(int)settingsValueName]);
         }
     }
 
@@ -157,15 +157,14 @@ public class Settings
         catch (Exception e)
         {
             ResetSettings();
-            return 0;
+            return int.Parse(values[(int)settingsValueName]);
         }
     }
 
     public bool GetBoolValue(SettingsValuesNames settingsValueName)
     {
-        // Unlike the other getters the length is not checked and nothing is caught, so an index
-        // past the end throws; an unset slot reads as false.
-        if (null == values) ResetSettings();
+        // An unset slot reads as false.
+        if (null == values || values.Length < MaxSettingsPositionsCount) ResetSettings();
 
         return values[(int)settingsValueName] == SettingsBool(true);
     }

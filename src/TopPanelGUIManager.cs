@@ -226,8 +226,9 @@ public class TopPanelGUIManager : MonoBehaviour
 			}
 
 		} else {
-			// A new SongRecorder component is added for every take and the field now points at it,
-			// so later calls use the newest recorder.
+			// A new SongRecorder component replaces the last take's for every take and the field
+			// now points at it, so later calls use the newest recorder.
+			Destroy (songRecorder);
 			songRecorder = gameObject.AddComponent<SongRecorder> ();
 			songRecorder.StartRecording ();
 			// Time.time at the start is the base that RecordingTime subtracts from to get the
