@@ -28,7 +28,7 @@ public class ChooseAudioGUIManager : PanelResizer
 
     private Vector2 ListDeltaSize;
 
-    private UIArrangement newArrangment;
+    private UIArrangement newArrangement;
     private List<UIArrangement> arrangements;
 
     private List<UIArrangement> Arrangements
@@ -64,7 +64,7 @@ public class ChooseAudioGUIManager : PanelResizer
 
     private void Start()
     {
-        StartCoroutine(AddArragmentToContent());
+        StartCoroutine(AddArrangementsToContent());
         base.Start();
     }
 
@@ -115,11 +115,11 @@ public class ChooseAudioGUIManager : PanelResizer
             backgroundAudioController.Stop();
         }            
         
-        foreach (var arragnemnt in Arrangements)
+        foreach (var arrangement in Arrangements)
         {
-            if(arragnemnt.button != myButton)
+            if(arrangement.button != myButton)
             {
-                arragnemnt.button.IsActive = false;
+                arrangement.button.IsActive = false;
             }
         }
 
@@ -129,25 +129,25 @@ public class ChooseAudioGUIManager : PanelResizer
         }
     }
 
-    private void AddArrangment(SoundNames soundName)
+    private void AddArrangement(SoundNames soundName)
     {
-        newArrangment = Instantiate(Resources.Load<UIArrangement>(PREFAB_PATH));
-        newArrangment.arrangmentName = soundName;        
-        newArrangment.transform.SetParent(Content);
-        newArrangment.transform.localScale = Vector2.one;
-        newArrangment.transform.localPosition = new Vector2(ListDeltaSize.x / 2, ROW_HEIGHT * counter);       
-        Arrangements.Add(newArrangment);
+        newArrangement = Instantiate(Resources.Load<UIArrangement>(PREFAB_PATH));
+        newArrangement.arrangmentName = soundName;        
+        newArrangement.transform.SetParent(Content);
+        newArrangement.transform.localScale = Vector2.one;
+        newArrangement.transform.localPosition = new Vector2(ListDeltaSize.x / 2, ROW_HEIGHT * counter);       
+        Arrangements.Add(newArrangement);
         counter -= 2;
     }
 
-    IEnumerator AddArragmentToContent()
+    IEnumerator AddArrangementsToContent()
     {        
         yield return null;
         Content.GetComponent<RectTransform>().sizeDelta = CountContentSize(listNames.Count, ROW_HEIGHT);
         foreach (SoundNames item in listNames)
         {
             yield return null;
-            AddArrangment(item);
+            AddArrangement(item);
         }      
     }
 }

@@ -22,10 +22,10 @@ public class DrumsGUIManager : MonoBehaviour
     private Vector3 startDrumsScale;
     private Vector3 startDrumsPos;
 
-    private bool advancedVoulmeShowed;
+    private bool advancedVolumeShowed;
     private Transform advancedVolumeObj;
 
-    private UISettingsButton openHitHat;
+    private UISettingsButton openHiHat;
 
     private MainMenuGUIManager mainMenuGui;
 
@@ -42,16 +42,16 @@ public class DrumsGUIManager : MonoBehaviour
         }
     }
 
-    public bool AdvancedVoulmeShowed
+    public bool AdvancedVolumeShowed
     {
         get
         {
-            return advancedVoulmeShowed;
+            return advancedVolumeShowed;
         }
 
         set
         {
-            advancedVoulmeShowed = value;
+            advancedVolumeShowed = value;
         }
     }
 
@@ -75,7 +75,7 @@ public class DrumsGUIManager : MonoBehaviour
         drumCrash1 = transform.Find("DrumCrash1").GetComponent<UIDrumButton>();
         drumCrash2 = transform.Find("DrumCrash2").GetComponent<UIDrumButton>();
         drumChina = transform.Find("DrumChina").GetComponent<UIDrumButton>();
-        openHitHat = transform.Find("ToggleHiHat").GetComponent<UISettingsButton>();
+        openHiHat = transform.Find("ToggleHiHat").GetComponent<UISettingsButton>();
         drumRimShot = transform.Find("DrumSnare/Sprite/DrumRimShot").GetComponent<UIDrumButton>();
         mainMenuGui = FindObjectOfType<MainMenuGUIManager>();
 
@@ -106,7 +106,7 @@ public class DrumsGUIManager : MonoBehaviour
         startDrumsScale = transform.localScale;
         startDrumsPos = transform.position;
 
-        openHitHat.IsActive = GameManager.Instance.Settings.GetBoolValue(Settings.SettingsValuesNames.ToggleHiHat);
+        openHiHat.IsActive = GameManager.Instance.Settings.GetBoolValue(Settings.SettingsValuesNames.ToggleHiHat);
 
         soundSet = GameManager.Instance.Settings.GetIntValue(Settings.SettingsValuesNames.SoundSet);
         InitButtons(soundSet);
@@ -140,7 +140,7 @@ public class DrumsGUIManager : MonoBehaviour
 
     public void OpenHiHatOnPlayingFromFile(bool value)
     {
-        openHitHat.IsActive = value;
+        openHiHat.IsActive = value;
     }
 
     public void TurnOffDrummer()
@@ -170,7 +170,7 @@ public class DrumsGUIManager : MonoBehaviour
     {
         foreach (UIDrumButton button in GetComponentsInChildren<UIDrumButton>())
         {
-            button.VibtareOn = !button.VibtareOn;
+            button.VibrateOn = !button.VibrateOn;
         }
     }
 
@@ -191,7 +191,7 @@ public class DrumsGUIManager : MonoBehaviour
         {
             button.VolumeSliderOn = !button.VolumeSliderOn;
         }
-        advancedVoulmeShowed = !advancedVoulmeShowed;
+        advancedVolumeShowed = !advancedVolumeShowed;
         advancedVolumeObj.gameObject.SetActive(!advancedVolumeObj.gameObject.activeSelf);
     }  
     
@@ -208,7 +208,7 @@ public class DrumsGUIManager : MonoBehaviour
 
     private void BackToVolumeMenu()
     {
-        if (advancedVoulmeShowed)
+        if (advancedVolumeShowed)
         {
             ToggleAdvancedVolume();
             mainMenuGui.gameObject.SetActive(true);

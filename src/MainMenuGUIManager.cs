@@ -475,11 +475,11 @@ public class MainMenuGUIManager : MonoBehaviour
 
     float BottomCanvasMargin()
     {
-        SpriteRenderer randSprRender = transform.Find("UIMainMenu/Background").GetComponentInChildren<SpriteRenderer>();
+        SpriteRenderer backgroundRenderer = transform.Find("UIMainMenu/Background").GetComponentInChildren<SpriteRenderer>();
 
         // Offset measured from the bottom edge of the menu background: its centre y plus half its
         // height, shifted by 5.12 world units.
-        return 5.12f + randSprRender.transform.position.y + randSprRender.bounds.size.y / 2;
+        return 5.12f + backgroundRenderer.transform.position.y + backgroundRenderer.bounds.size.y / 2;
     }
 
 

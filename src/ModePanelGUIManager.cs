@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class ModePanelGUIManager : MonoBehaviour
 {
 
-    Transform modeCnavas;
+    Transform modeCanvas;
     UIStateButton freePlayButton;
     UIStateButton demoSongButton;
 
@@ -21,11 +21,11 @@ public class ModePanelGUIManager : MonoBehaviour
     {
         get
         {
-            if (modeCnavas == null)
+            if (modeCanvas == null)
             {
-                modeCnavas = transform.Find("Canvas");
+                modeCanvas = transform.Find("Canvas");
             }
-            return modeCnavas;
+            return modeCanvas;
         }
     }
     UIStateButton FreePlayButton

@@ -78,7 +78,7 @@ public class RecordedListGUIManager : Torvotor.Percussion.Utils.PanelResizer
     {
         // Rows are rebuilt from the song list on every enable, so they are cleared here and
         // counter reset.
-        ResetContetnt();
+        ResetContent();
 
         UIBaseButton.ButtonClicked -= UIButtonTouchHandler;
 
@@ -145,7 +145,7 @@ public class RecordedListGUIManager : Torvotor.Percussion.Utils.PanelResizer
         // Rows sit at odd multiples of ROW_HEIGHT going down: counter starts at -1 and drops by 2,
         // so y is -30, -90, -150 for the first three songs.
         newSong.transform.localPosition = new Vector2(ListDeltaSize.x / 2, ROW_HEIGHT * counter);
-        // Must stay in step with ChangeSongsTransform and ResetContetnt, which restart the same
+        // Must stay in step with ChangeSongsTransform and ResetContent, which restart the same
         // sequence at -1.
         counter -= 2;
     }
@@ -213,7 +213,7 @@ public class RecordedListGUIManager : Torvotor.Percussion.Utils.PanelResizer
         FindObjectOfType<TopPanelGUIManager>().PlaySong();
     }
 
-    private void ResetContetnt()
+    private void ResetContent()
     {
         for (int i = 0; i < Content.childCount; i++)
         {
@@ -224,7 +224,7 @@ public class RecordedListGUIManager : Torvotor.Percussion.Utils.PanelResizer
 
     IEnumerator AddSongsToContent()
     {
-        // Waits one frame so rows destroyed by ResetContetnt on disable are gone before new ones
+        // Waits one frame so rows destroyed by ResetContent on disable are gone before new ones
         // are added.
         yield return 0;
         ChangeContentSize();

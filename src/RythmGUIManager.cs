@@ -74,7 +74,7 @@ public class RythmGUIManager : MonoBehaviour
 
         // Reapplies the saved pattern on every enable so button states and the loaded MIDI file
         // match Settings.
-        SetRytmPattern(GameManager.Instance.Settings.GetIntValue(Settings.SettingsValuesNames.RythmPattern));
+        SetRythmPattern(GameManager.Instance.Settings.GetIntValue(Settings.SettingsValuesNames.RythmPattern));
     }
 
     void OnDisable()
@@ -86,7 +86,7 @@ public class RythmGUIManager : MonoBehaviour
 
     #region Event Handlers
 
-    public void SetRytmPattern(int value)
+    public void SetRythmPattern(int value)
     {
         // The value is stored before the switch, so a number outside 1 to 3 is still saved but
         // leaves all buttons off and the MIDI player unchanged.
@@ -121,7 +121,7 @@ public class RythmGUIManager : MonoBehaviour
             case GUIModel.GuiActions.RythmPattern:
                 // The pattern number is the single digit right after "UIRythm" in the button name,
                 // e.g. "UIRythm2Button" gives 2; button names must keep that form.
-                SetRytmPattern(int.Parse(uiButton.name.Substring("UIRythm".Length, 1)));
+                SetRythmPattern(int.Parse(uiButton.name.Substring("UIRythm".Length, 1)));
                 break;
         }
     }

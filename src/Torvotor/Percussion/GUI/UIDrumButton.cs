@@ -33,7 +33,7 @@ namespace Torvotor.Percussion.GUI
             get { return GetComponent<Animation>(); }
         }
 
-        public bool VibtareOn { get; set; }
+        public bool VibrateOn { get; set; }
 
         public bool NameOn
         {
@@ -52,7 +52,7 @@ namespace Torvotor.Percussion.GUI
         {
             drummer = transform.Find("Drummer").gameObject;
             volumeSlider = transform.Find("VolumeSlider").GetComponent<Slider>();
-            VibtareOn = Settings.Instance.GetBoolValue(Settings.SettingsValuesNames.Vibrations);
+            VibrateOn = Settings.Instance.GetBoolValue(Settings.SettingsValuesNames.Vibrations);
 
             Transform label = transform.Find("Name");
             if (label != null)
@@ -92,7 +92,7 @@ namespace Torvotor.Percussion.GUI
         public virtual void PressButton()
         {
             Hit();
-            if (VibtareOn)
+            if (VibrateOn)
             {
                 Handheld.Vibrate();
             }

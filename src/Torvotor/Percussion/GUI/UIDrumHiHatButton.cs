@@ -16,7 +16,7 @@ namespace Torvotor.Percussion.GUI
 		AnimationClip openedAnimation;
 		AnimationClip closedAnimation;
 		SoundNames closedSoundName;
-		Transform downPlateTransfrom;
+		Transform downPlateTransform;
 
 		/// <summary>
 		/// The closed state plays the closed sound set through Init; the open state plays the base
@@ -46,7 +46,7 @@ namespace Torvotor.Percussion.GUI
 				openedAnimation = Animation.GetClip ("HiHatOpen");
 				closedAnimation = Animation.GetClip ("HiHatClose");
 				secondScript = transform.parent.Find ("PedalHiHat").GetComponent<UIDrumHiHatButton> ();
-				downPlateTransfrom = transform.Find ("Sprite/DownSprite");
+				downPlateTransform = transform.Find ("Sprite/DownSprite");
 				isOpened = GameManager.Instance.Settings.GetBoolValue (Settings.SettingsValuesNames.ToggleHiHat);
 				OnOpenClose ();
 			}
@@ -58,10 +58,10 @@ namespace Torvotor.Percussion.GUI
 			
 			if (isOpened) {
 				// The lower plate sits lower when open (-0.35) than when closed (-0.15).
-				downPlateTransfrom.localPosition = new Vector3 (0f, -0.35f, 0f);
+				downPlateTransform.localPosition = new Vector3 (0f, -0.35f, 0f);
 				Animation.clip = openedAnimation;
 			} else {
-				downPlateTransfrom.localPosition = new Vector3 (0f, -0.15f, 0f);
+				downPlateTransform.localPosition = new Vector3 (0f, -0.15f, 0f);
 				Animation.clip = closedAnimation;
 			}
 		}
