@@ -183,8 +183,8 @@ public class DrumsPlayer : MonoBehaviour
         yield return null;
         if (isPlaying)
         {
-            int temp = (int)(Time.time - startSongTime + differenceTime);
-            SongTimeText.text = (temp / 60).ToString("D" + 2) + ":" + (temp % 60).ToString("D" + 2);
+            int seconds = (int)(Time.time - startSongTime + differenceTime);
+            SongTimeText.text = (seconds / 60).ToString("D2") + ":" + (seconds % 60).ToString("D2");
             StartCoroutine("SongTime");
         }
     }

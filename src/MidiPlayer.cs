@@ -74,13 +74,13 @@ public class MidiPlayer : MonoBehaviour
 
     private void OnEnable()
     {
-        Settings.OnBackgroundVolumeChanged += new Settings.SettingsChange(Settings_OnBackgroundVolumeChanged);
+        Settings.OnBackgroundVolumeChanged += Settings_OnBackgroundVolumeChanged;
         Settings.OnGameModeChange += Settings_OnGameModeChange;
     }
 
     private void OnDisable()
     {
-        Settings.OnBackgroundVolumeChanged -= new Settings.SettingsChange(Settings_OnBackgroundVolumeChanged);
+        Settings.OnBackgroundVolumeChanged -= Settings_OnBackgroundVolumeChanged;
         Settings.OnGameModeChange -= Settings_OnGameModeChange;
     }
 
@@ -263,8 +263,7 @@ public class MidiPlayer : MonoBehaviour
         }
         // Notes with no mapping still become entries with Null; play() steps past them without
         // pressing anything.
-        Drum drum = new Drum(id, time);
-        return drum;
+        return new Drum(id, time);
     }
 
     #region Control methods
@@ -285,15 +284,15 @@ public class MidiPlayer : MonoBehaviour
     /// </summary>
     public void Stop()
     {
-        // Resetting i makes the next Play start from the first drum.
-        i = 0;
+        // Resetting drumIndex makes the next Play start from the first drum.
+        drumIndex = 0;
         source.Stop();
         BPlay = false;
         StopAllCoroutines();
         PlayButton.IsActive = false;
     }
 
-    int i;
+    int drumIndex;
     IEnumerator play()
     {
         source.Play();
@@ -301,30 +300,30 @@ public class MidiPlayer : MonoBehaviour
         {
             // At most one drum fires per frame, so hits that land close together are pressed on
             // consecutive frames.
-            if (source.time >= drumList[i].TimeStamp)
+            if (source.time >= drumList[drumIndex].TimeStamp)
             {
-                if (drumList[i].DrumNumber != SoundNames.Null)
+                if (drumList[drumIndex].DrumNumber != SoundNames.Null)
                 {
-                    UIDrumButton tempDrum;
-                    // TryGetValue leaves tempDrum null for drums that have no button, so those
+                    UIDrumButton drumButton;
+                    // TryGetValue leaves drumButton null for drums that have no button, so those
                     // hits are skipped.
-                    drumsGui.DrumsDictionary.TryGetValue(drumList[i].DrumNumber, out tempDrum);
-                    if (tempDrum)
+                    drumsGui.DrumsDictionary.TryGetValue(drumList[drumIndex].DrumNumber, out drumButton);
+                    if (drumButton)
                     {
                         // Hi-hat buttons take the sound id because one button plays several hi-hat
                         // variants.
-                        if (tempDrum is UIDrumHiHatButton)
+                        if (drumButton is UIDrumHiHatButton)
                         {
-                            (tempDrum as UIDrumHiHatButton).MidiPressButton(drumList[i].DrumNumber);
+                            (drumButton as UIDrumHiHatButton).MidiPressButton(drumList[drumIndex].DrumNumber);
                         }
                         else
                         {
-                            tempDrum.MidiPressButton();
+                            drumButton.MidiPressButton();
                         }
                     }
                 }
-                i++;
-                if (i == drumList.Count)
+                drumIndex++;
+                if (drumIndex == drumList.Count)
                 {
                     BPlay = false;
                 }
@@ -333,7 +332,7 @@ public class MidiPlayer : MonoBehaviour
         }
         // When the list ends, the audio and the index reset and a new coroutine starts, so the
         // song loops until Stop is called.
-        i = 0;
+        drumIndex = 0;
         source.Stop();
         BPlay = true;
         StartCoroutine(play());

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class PercussionBezierController : BezierController
 {
-    protected float counter = 0.85f;
+    protected float slowDownFactor = 0.85f;
     protected float minSpeed = 0.5f;
 
     protected void Start()
@@ -24,7 +24,7 @@ public class PercussionBezierController : BezierController
         // Every second the speed is multiplied by 0.85 until it reaches minSpeed. Example: 1.0
         // becomes 0.85, then 0.72, and so on down to 0.5.
         yield return new WaitForSeconds(1);
-        speed *= counter;
+        speed *= slowDownFactor;
         if (speed > minSpeed)
         {
             StartCoroutine("SlowDown");

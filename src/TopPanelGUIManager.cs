@@ -92,8 +92,8 @@ public class TopPanelGUIManager : MonoBehaviour
 	//listens events from buttons on the top of the screen 
 	void UIButtonTouchHandler (object sender, EventArgs eventArgs)
 	{
-		var b = sender as UIBaseButton;
-		switch (b.buttonClickAction) {
+		var button = sender as UIBaseButton;
+		switch (button.buttonClickAction) {
 		case GUIModel.GuiActions.TopList:
 			ToggleRecordedList ();
 			break;
@@ -319,7 +319,7 @@ public class TopPanelGUIManager : MonoBehaviour
 			counter = (int)(Time.time - startTimeRecording);
 			// Minutes get only a literal leading "0", which fits because the 240-second cap keeps
 			// minutes at 4 or below; seconds are padded to two digits.
-			recordingTime.text = "0" + counter / 60 + ":" + (counter % 60).ToString ("D" + 2);
+			recordingTime.text = "0" + counter / 60 + ":" + (counter % 60).ToString ("D2");
 			// At exactly 240 the recording is ended instead of scheduling another tick.
 			if (counter < 240) {
 				StartCoroutine ("RecordingTime");

@@ -73,8 +73,8 @@ public class VolumeContainerGUIManager : MonoBehaviour
 
 	void UIButtonTouchHandler (object sender, EventArgs eventArgs)
 	{
-		var b = sender as UIBaseButton;
-		switch (b.buttonClickAction) {
+		var button = sender as UIBaseButton;
+		switch (button.buttonClickAction) {
 		case GUIModel.GuiActions.AdvancedVolume:
 			ShowAdvancedVolume ();
 			break;

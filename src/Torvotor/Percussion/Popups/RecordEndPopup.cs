@@ -46,7 +46,7 @@ namespace Torvotor.Percussion.Popups
         {
             this.take = take;
             nameField.text = string.Empty;
-            timeText.text = "0" + seconds / 60 + ":" + (seconds % 60).ToString("D" + 2);
+            timeText.text = "0" + seconds / 60 + ":" + (seconds % 60).ToString("D2");
         }
 
         public void Show()
