@@ -126,10 +126,10 @@ public class DrumsPlayer : MonoBehaviour
     {
         List<Drum> loadList = new List<Drum>();
 
-        if (File.Exists(Application.persistentDataPath + "/DrumSongs/" + songName + ".data"))
+        if (File.Exists(Application.persistentDataPath + "/" + MidiPlayer.FOLDER_NAME + "/" + songName + ".data"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            using (FileStream file = File.Open(Application.persistentDataPath + "/DrumSongs/" + songName + ".data", FileMode.Open))
+            using (FileStream file = File.Open(Application.persistentDataPath + "/" + MidiPlayer.FOLDER_NAME + "/" + songName + ".data", FileMode.Open))
             {
                 loadList = (List<Drum>)bf.Deserialize(file);
             }

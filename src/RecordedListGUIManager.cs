@@ -166,7 +166,7 @@ public class RecordedListGUIManager : Torvotor.Percussion.Utils.PanelResizer
         GameManager.Instance.SongsManager.RemoveSong(name);
 
         // Removes the saved recording file as well as the list entry; a missing file is skipped.
-        string defaultPath = Application.persistentDataPath + "/DrumSongs/" + name + ".data";
+        string defaultPath = Application.persistentDataPath + "/" + MidiPlayer.FOLDER_NAME + "/" + name + ".data";
         if (File.Exists(defaultPath))
         {
             File.Delete(defaultPath);

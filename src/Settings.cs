@@ -58,10 +58,9 @@ public class Settings
 
     public void UIButtonSettingsTickHandler(object sender)
     {
-        var isActive = true;
         var uiButton = sender as UISettingsButton;
 
-        if (uiButton) SetValue(uiButton.settingsValueName, uiButton.IsActive == isActive);
+        if (uiButton) SetValue(uiButton.settingsValueName, uiButton.IsActive);
     }
 
     public static string SettingsBool(bool value)
