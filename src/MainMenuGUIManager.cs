@@ -122,14 +122,14 @@ public class MainMenuGUIManager : MonoBehaviour
         float vertMargin = Camera.main.orthographicSize * Camera.main.aspect * 2.0f / 9;
         // Starts three steps below zero so the seven buttons run from -3 to +3 steps, centred on
         // the middle button.
-        float globalHight = -3.0f * vertMargin;
-        gameAdButtonPos.verticalMargin = globalHight;
-        settingsButtonPos.verticalMargin = globalHight + vertMargin;
-        modeButtonPos.verticalMargin = globalHight + vertMargin * 2;
-        volumeButtonPos.verticalMargin = globalHight + vertMargin * 3;
-        audioBackButtonPos.verticalMargin = globalHight + vertMargin * 4;
-        recordedButtonPos.verticalMargin = globalHight + vertMargin * 5;
-        infoButtonPos.verticalMargin = globalHight + vertMargin * 6;
+        float globalHeight = -3.0f * vertMargin;
+        gameAdButtonPos.verticalMargin = globalHeight;
+        settingsButtonPos.verticalMargin = globalHeight + vertMargin;
+        modeButtonPos.verticalMargin = globalHeight + vertMargin * 2;
+        volumeButtonPos.verticalMargin = globalHeight + vertMargin * 3;
+        audioBackButtonPos.verticalMargin = globalHeight + vertMargin * 4;
+        recordedButtonPos.verticalMargin = globalHeight + vertMargin * 5;
+        infoButtonPos.verticalMargin = globalHeight + vertMargin * 6;
 
 
 

@@ -43,8 +43,7 @@ public class SoundsSet : MonoBehaviour
         Log.LogD("SoundClick.name:" + name);
         // The pack number is the single digit after "UISoundPack", e.g. "UISoundPack3Button" gives
         // 3.
-        var value = int.Parse(name.Substring("UISoundPack".Length, 1));
-        SetSet(value);
+        SetSet(int.Parse(name.Substring("UISoundPack".Length, 1)));
     }
 
     void SetSet(int value)
